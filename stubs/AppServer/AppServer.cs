@@ -8,7 +8,8 @@ using KBiHvextBD.ServiceReference;
 
 namespace AppServer
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+    // Exception details are included so that Mono, too, sends a FaultException's own text.
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
     public class AppServer : IAppServerWcf
     {
         /// <summary>Data packet of each provider, as AS_ApplyUpdates last stored it.</summary>
