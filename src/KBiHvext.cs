@@ -34,9 +34,10 @@ namespace KBiHvextBD
         //Variables de Appserver Controller
         public object AS_ApplyUpdates(String ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            // Faults from the server are passed on with their message only. Connection loss or
-            // timeout reconnects and retries once, and a failure in that retry reaches the COM
-            // client unwrapped.
+            // Faults from the server are passed on with their message only. Connection loss
+            // reconnects and retries once, and a failure in that retry reaches the COM client
+            // unwrapped. A timeout is not retried, because the server may already have applied
+            // the delta.
             try
             {
                 object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
@@ -57,11 +58,9 @@ namespace KBiHvextBD
                 object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 return obj == null ? DBNull.Value : obj;
             }
-            catch (TimeoutException)
+            catch (TimeoutException exception)
             {
-                InicializaServer();
-                object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return obj == null ? DBNull.Value : obj;
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + Message);
             }
             catch (Exception exception)
             {
@@ -519,14 +518,10 @@ namespace KBiHvextBD
 
                 return lInRespuesta;
             }
-            catch (TimeoutException)
+            catch (TimeoutException exception)
             {
-                InicializaServer();
-                Object[] paramAux = (Object[]) pDataIN;
-                Object[] pDataOUTAux;
-                int lInRespuesta = com.EjecutarSQL(paramAux, out pDataOUTAux, out pStError);
-                pDataOUT = pDataOUTAux;
-                return lInRespuesta;
+                // Not retried: the server may still run or have run the statement.
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + "  " + Message);
             }
             catch (Exception exception)
             {

@@ -168,8 +168,6 @@ namespace KBiHvextBD.Tests
             Assert.Equal(packet, Provider.AS_GetRecords("Clientes", -1, out count, 0, "", ref parameters, ref owner));
             Assert.Contains("ProgramLogin({\"ana\", \"secreto\"})", log.ToString());
             RestartServer();
-            Assert.Equal(1, App.EjecutarSQL(new object[] { "SELECT 1" }, out data, out error));
-            RestartServer();
             log.GetStringBuilder().Clear();
             var exception = Assert.Throws<COMException>(() => Provider.AS_Execute("Clientes", "DELETE FROM clientes", ref parameters, ref owner));
             if (exception.Message.StartsWith("System.TimeoutException"))
@@ -178,11 +176,31 @@ namespace KBiHvextBD.Tests
         }
 
         [Fact]
+        public void TimedOutWritesAreNotSentAgain()
+        {
+            App.ProgramLogin(new object[] { "ana", "secreto" }, out data, out error);
+            COMException update, sql;
+            // The stand-in writes each call to Console.Out, a synchronized writer: holding its lock
+            // keeps the server inside the call until the client has timed out.
+            lock (Console.Out)
+            {
+                update = Assert.Throws<COMException>(() => Provider.AS_ApplyUpdates("Clientes", packet, -1, out count, ref owner));
+                sql = Assert.Throws<COMException>(() => App.EjecutarSQL(new object[] { "SELECT 1" }, out data, out error));
+            }
+            Assert.Equal("System.TimeoutException" + Relogin, update.Message);
+            Assert.Equal("System.TimeoutException  " + Relogin, sql.Message);
+            Assert.True(SpinWait.SpinUntil(() => log.ToString().Contains("EjecutarSQL"), 10000));
+            Assert.Single(log.ToString().Split('\n'), line => line.StartsWith("AS_ApplyUpdates"));
+            Assert.Single(log.ToString().Split('\n'), line => line.StartsWith("EjecutarSQL"));
+        }
+
+        [Fact]
         public void ReconnectRaisesARefusedLoginsText()
         {
             LoginAndStore("");
             RestartServer();
-            var exception = Assert.Throws<COMException>(() => App.EjecutarSQL(new object[] { "SELECT 1" }, out data, out error));
+            parameters = DBNull.Value;
+            var exception = Assert.Throws<COMException>(() => Provider.AS_GetRecords("Clientes", -1, out count, 0, "", ref parameters, ref owner));
             Assert.Equal("Login refused: no user given", exception.Message);
         }
 
