@@ -34,8 +34,12 @@ namespace KBiHvextBD
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel without closing the previous one.
+            // The previous channel is aborted once the new one is made, so that its session
+            // does not stay open.
+            var previous = com;
             com = new ServiceWrapper<ServiceReference.IAppServerWcf>(valueA, valueB).Channel;
+            if (previous != null)
+                ((IClientChannel)previous).Abort();
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)
