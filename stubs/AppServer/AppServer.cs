@@ -44,8 +44,6 @@ namespace AppServer
                 return "{" + string.Join(", ", array.Select(Text)) + "}";
             if (value is string)
                 return "\"" + value + "\"";
-            if (value is string)
-                return "\"" + value + "\"";
             return value == null ? "null" : value.ToString();
         }
 
