@@ -1,11 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
-using Microsoft.Win32;
-using Midas;
-using KBiHvextBD.ServiceReference;
-using KactusDiscovery;
-
 
 namespace KBiHvextBD
 {

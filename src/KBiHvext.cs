@@ -1,7 +1,5 @@
 using System;
 using System.ServiceModel;
-using KactusDiscovery;
-using Microsoft.Win32;
 
 namespace KBiHvextBD
 {

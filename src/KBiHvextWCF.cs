@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using System.ServiceModel.Configuration;
 using KactusDiscovery;
 
 namespace KBiHvextBD
