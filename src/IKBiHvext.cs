@@ -14,7 +14,7 @@ namespace KBiHvextBD
         /// Must be called before any other member, because it creates the channel that all calls
         /// use.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string endpointConfigurationName, string remoteAddress);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

@@ -26,8 +26,8 @@ namespace KBiHvextBD
         /// Endpoint arguments from the last Set_Appserver call, reused by InicializaServer to
         /// rebuild the channel.
         /// </summary>
-        private string g_valueA;
-        private string g_valueB;
+        private string g_endpointConfigurationName;
+        private string g_remoteAddress;
 
         //Variables de Appserver Controller
         public object AS_ApplyUpdates(String ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)

@@ -22,21 +22,21 @@ namespace KBiHvextBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_endpointConfigurationName, g_remoteAddress);
             // If no login has happened yet, g_data_in is null and the login call passes a null
             // array to the service.
             int resultado = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (resultado == 1)
                 throw new System.Runtime.InteropServices.COMException(g_Txterror);
         }
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string endpointConfigurationName, string remoteAddress)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_endpointConfigurationName = endpointConfigurationName;
+            g_remoteAddress = remoteAddress;
             // The previous channel is aborted once the new one is made, so that its session
             // does not stay open.
             var previous = com;
-            com = new ServiceWrapper<ServiceReference.IAppServerWcf>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IAppServerWcf>(endpointConfigurationName, remoteAddress).Channel;
             if (previous != null)
                 ((IClientChannel)previous).Abort();
         }
