@@ -64,8 +64,7 @@ namespace KBiHvextBD
             {
                 // The type name is put directly in front of the message with no separator, so
                 // "System.Foo" and "bar" become "System.Foobar".
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -122,8 +121,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -164,8 +162,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -191,8 +188,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -218,8 +214,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -245,8 +240,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -275,8 +269,7 @@ namespace KBiHvextBD
             }
             catch (Exception exception)
             {
-                string x = exception.GetType().FullName;
-                throw new System.Runtime.InteropServices.COMException(x + exception.Message);
+                throw new System.Runtime.InteropServices.COMException(exception.GetType().FullName + exception.Message);
             }
         }
 
@@ -290,9 +283,8 @@ namespace KBiHvextBD
                 g_data_in = p_data_in;
                 // A non-array input throws InvalidCastException, which the general catch turns
                 // into a COMException.
-                var pDataIN = (Object[]) p_data_in;
                 Object[] pDataOUTAux;
-                int lInRespuesta = com.ProgramLogin(pDataIN, out pDataOUTAux, out p_txtError);
+                int lInRespuesta = com.ProgramLogin((Object[]) p_data_in, out pDataOUTAux, out p_txtError);
                 p_data_out = pDataOUTAux;
 
                 return lInRespuesta;
@@ -440,9 +432,7 @@ namespace KBiHvextBD
         {
             try
             {
-                var param = (Object[]) pDataIN;
-                int lInRespuesta = com.GenerarRMT(param);
-                return lInRespuesta;
+                return com.GenerarRMT((Object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -466,8 +456,7 @@ namespace KBiHvextBD
         {
             try
             {
-                var param = (Object[]) pDataIN;
-                com.AsignaEmpresa(param);
+                com.AsignaEmpresa((Object[]) pDataIN);
             }
             catch (FaultException exception)
             {
@@ -493,9 +482,8 @@ namespace KBiHvextBD
             {
                 // The cast is inside the try block, so a non-array input becomes a COMException
                 // through the general catch.
-                Object[] paramAux = (Object[]) pDataIN;
                 Object[] pDataOUTAux;
-                int lInRespuesta = com.EjecutarSQL(paramAux, out pDataOUTAux, out pStError);
+                int lInRespuesta = com.EjecutarSQL((Object[]) pDataIN, out pDataOUTAux, out pStError);
                 pDataOUT = pDataOUTAux;
 
                 return lInRespuesta;
@@ -509,9 +497,8 @@ namespace KBiHvextBD
                 // Reconnects and logs in again, then retries once; if the retry also fails, the
                 // exception is not converted to a COMException.
                 InicializaServer();
-                Object[] paramAux = (Object[]) pDataIN;
                 Object[] pDataOUTAux;
-                int lInRespuesta = com.EjecutarSQL(paramAux, out pDataOUTAux, out pStError);
+                int lInRespuesta = com.EjecutarSQL((Object[]) pDataIN, out pDataOUTAux, out pStError);
                 pDataOUT = pDataOUTAux;
 
                 return lInRespuesta;
@@ -531,9 +518,8 @@ namespace KBiHvextBD
         {
             try
             {
-                var paramAux = (Object[]) pDataIn;
                 Object[] pDataOUTAux;
-                int lInRespuesta = com.DiviPol(paramAux, out pDataOUTAux, out pStError);
+                int lInRespuesta = com.DiviPol((Object[]) pDataIn, out pDataOUTAux, out pStError);
                 pDataOut = pDataOUTAux;
                 return lInRespuesta;
             }

@@ -12,7 +12,6 @@ namespace KBiHvextBD
         /// </summary>
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         public KBiHvext()
-            : base()
         {
         }
 
